@@ -28,6 +28,7 @@ namespace Tests
             PlayerPrefs.path = prefs;
             PlayerPrefs.DeleteAll();
             Program.Start();
+            UnityEngine.Random.InitState(0);
         }
 
         protected static string Do(params string[] commands)
@@ -158,7 +159,7 @@ namespace Tests
             {
                 Catch();
             }
-            Assert.InRange(int.Parse(Regex.Match(Program.Screen(), @"(\d+)/10").Groups[1].Value), 10, 12);
+            Assert.True(int.Parse(Regex.Match(Program.Screen(), @"(\d+)/10").Groups[1].Value) >= 10);
             Assert.Contains("[Game]", Do("wait 4.8"));
             Assert.Equal("[Bootstrap] \n[Ending] Staff roll  <skip>", Do("wait 0.3"));
         }

@@ -110,7 +110,6 @@ namespace Tests
         public void CountIsOfLiveFishOnly()
         {
             Do("easy");
-            UnityEngine.Random.InitState(0);
             Catch();
             Assert.Contains("1/10", Do("wait 5"));
         }
