@@ -50,13 +50,20 @@ namespace Tests
         protected static int Fishes => GameObject.FindGameObjectsWithTag("Fish").Length;
 
         /// <summary>
-        /// Releases the cast button at the given gauge value and runs frames until the bite, or
-        /// the clear.
+        /// Releases the cast button at the given gauge value.
+        /// </summary>
+        protected static string Release(float gauge)
+        {
+            Program.Shown<Slider>().Single().value = gauge;
+            return Do("up");
+        }
+
+        /// <summary>
+        /// Releases at the given gauge value and runs frames until the bite, or the clear.
         /// </summary>
         protected static string Bite(float gauge)
         {
-            Program.Shown<Slider>().Single().value = gauge;
-            var screen = Do("up");
+            var screen = Release(gauge);
             for (var i = 0; i < 310 && !screen.Contains("<reel>") && !screen.Contains("<clear>"); i++)
             {
                 screen = Do("wait 0.1");

@@ -29,8 +29,7 @@ namespace Tests
         [InlineData(0.476f, "Perfect")]
         public void GradeBands(float gauge, string grade)
         {
-            Program.Shown<UnityEngine.UI.Slider>().Single().value = gauge;
-            Assert.Contains($"<camera>  {grade}  gauge", Do("up"));
+            Assert.Contains($"<camera>  {grade}  gauge", Release(gauge));
         }
 
         [Fact]
