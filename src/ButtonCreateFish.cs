@@ -191,7 +191,12 @@ namespace GGJ2019
         {
             GetScore(evaluation);
             FishSpawner.Instance.Spawn(evaluation);
-            if (fever) return;
+            if (fever)
+            {
+                this.fishingButton.SetActive(false);
+                this.exclamation.SetActive(false);
+                return;
+            }
 
             if (evaluation == FishSpawner.Evaluation.Perfect)
             {

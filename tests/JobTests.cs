@@ -151,6 +151,7 @@ namespace Tests
             Assert.Contains("Perfect", Bite(0.9f));
             Assert.Contains("<reel>", Program.Screen());
             Assert.Equal(score + 100, Score);
+            Assert.DoesNotContain("<reel>", Do("reel"));
             Do("reel");
             Assert.Equal(score + 200, Score);
             var screen = Do("wait 45.1");

@@ -17,7 +17,7 @@ namespace GGJ2019.Services
 
         public SaveData SaveData { get; private set; }
 
-        public void Reset()
+        public void ResetSaveData()
         {
             PlayerPrefs.DeleteAll();
             this.Load();

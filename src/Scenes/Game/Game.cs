@@ -48,7 +48,7 @@ namespace GGJ2019.Scenes.Game
         /// </summary>
         public void OnResetButtonClicked()
         {
-            SaveService.Instance.Reset();
+            SaveService.Instance.ResetSaveData();
         }
     }
 
