@@ -96,10 +96,10 @@ namespace GGJ2019
 
             // Set before the coroutine so the clear runs only once.
             this.isPlayed = true;
-            StartCoroutine(PlayClearAniamtion());
+            StartCoroutine(PlayClearAnimation());
         }
 
-        IEnumerator PlayClearAniamtion()
+        IEnumerator PlayClearAnimation()
         {
             clearAnimation.gameObject.SetActive(true);
             yield return new WaitForSeconds(5f);
