@@ -91,7 +91,7 @@ namespace GGJ2019
         {
 
             // A 70 degree launch gives a high arc toward targetPoint.
-            var velocity = Calculater.CalculateVelocity(new Vector3(fish.transform.position.x, fish.transform.position.y, fish.transform.position.z), new Vector3(targetPoint.position.x, targetPoint.position.y, targetPoint.position.z), 70f);
+            var velocity = Calculater.CalculateVelocity(fish.transform.position, targetPoint.position, 70f);
             var rigidbody = fish.GetComponent<Rigidbody>();
             rigidbody.AddForce(velocity * rigidbody.mass, ForceMode.Impulse);
             rigidbody.AddTorque(new Vector3(GetRandomRange(90f), GetRandomRange(90f), GetRandomRange(90f)));

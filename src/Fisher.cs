@@ -26,9 +26,9 @@ namespace GGJ2019
         public void PullFloat()
         {
 
-            var velocity = Calculater.CalculateVelocity(new Vector3(floatObject.transform.position.x, floatObject.transform.position.y, floatObject.transform.position.z), new Vector3(fisher.position.x, fisher.position.y, fisher.position.z), 45f);
+            var velocity = Calculater.CalculateVelocity(floatObject.transform.position, fisher.position, 45f);
             var rigidbody = floatObject.GetComponent<Rigidbody>();
-            rigidbody.velocity = UnityEngine.Vector3.zero;
+            rigidbody.velocity = Vector3.zero;
             rigidbody.AddForce(velocity * rigidbody.mass, ForceMode.Impulse);
 
         }
